@@ -32,6 +32,13 @@ namespace Android
 			mainThread.Start();
 		}
 
+		/// <summary>
+		/// How often the app asked the phone to prompt the user for a store rating.
+		/// </summary>
+		public static int StoreRatingPrompts { get; private set; }
+
+		public static void PromptStoreRating() => StoreRatingPrompts++;
+
 		public static SynchronizationContext MainContext { get; } = new MainThreadContext();
 
 		public static bool IsMainThread => Thread.CurrentThread == mainThread;

@@ -1,7 +1,6 @@
 using Autofac;
 using BrameTix.Mobile.Models;
 using BrameTix.Mobile.Helpers;
-using BrameTix.Mobile.Views.Orders;
 using BrameTix.Mobile.Views.Registration;
 using System;
 using BrameTix.Mobile.Views.Base;

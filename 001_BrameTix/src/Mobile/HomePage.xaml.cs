@@ -11,7 +11,6 @@ using BrameTix.Mobile.Interfaces;
 using BrameTix.Mobile.Models;
 using BrameTix.Mobile.Pdf;
 using BrameTix.Mobile.Repositories;
-using BrameTix.Mobile.ViewModel.Base;
 using BrameTix.Mobile.ViewModel.Home;
 using BrameTix.Mobile.Views.Base;
 using BrameTix.Mobile.Views.Security;
@@ -19,7 +18,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace BrameTix.Mobile {
-    [XamlFilePath("Views/HomePage.xaml")]
     public partial class HomePage : BaseContentPage
     {
         private IProgressDialog loadingDialog = null;

@@ -1,6 +1,5 @@
 using BrameTix.Mobile.Models;
 using BrameTix.Mobile.Repositories;
-using BrameTix.Mobile.Utilities;
 using BrameTix.Mobile.ViewModel.MainMenu;
 using BrameTix.Mobile.Views.Base;
 using System;

@@ -6,11 +6,6 @@ using BrameTix.Mobile.Navigation;
 using BrameTix.Mobile.Views.Base;
 using Xamarin.Forms;
 using Acr.UserDialogs;
-using BrameTix.Logic.Repositories;
-using BrameTix.Mobile.Application;
-using BrameTix.Mobile.Services.Analytics;
-using BrameTix.Mobile.Views.Modals;
-using Grial.Contracts.Notification;
 
 namespace BrameTix.Mobile
 {

@@ -1,6 +1,7 @@
 using System.Reflection;
 using Autofac;
 using BrameTix.Mobile.Models;
+using Xamarin.Forms.Internals;
 
 namespace BrameTix.Mobile.Helpers
 {
@@ -11,6 +12,8 @@ namespace BrameTix.Mobile.Helpers
 		public static void Run(Assembly asm)
 		{
 			Container = Configure(asm).Build();
+			// DependencyService.Resolve asks the container first.
+			DependencyResolver.ResolveUsing(type => Container.IsRegistered(type) ? Container.Resolve(type) : null);
 		}
 
 		private static ContainerBuilder Configure(Assembly asm)

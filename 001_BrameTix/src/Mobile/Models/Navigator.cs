@@ -8,7 +8,6 @@ using BrameTix.Interfaces.Models.Security;
 using BrameTix.Interfaces.Models.UI;
 using BrameTix.Mobile.Helpers;
 using BrameTix.Mobile.Repositories;
-using BrameTix.Mobile.Repositories.Exceptions;
 using BrameTix.Mobile.Views.Base;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;

@@ -57,7 +57,7 @@ namespace BrameTix.Mobile.Models
 
 		#endregion
 
-		public static Registration AddRegistration(string environment, Branch branch, User user, Member member)
+		public static Registration AddRegistration(string environment, Branch branch, User user, Member member = null)
 		{
 			var registrationList = RegistrationList;
 			var registration = new Registration { Environment = environment, Branch = branch, User = user, Member = member };

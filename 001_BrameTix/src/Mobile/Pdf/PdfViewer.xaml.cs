@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using BrameTix.Mobile.Utility.Helpers;
 using BrameTix.Mobile.ViewModel.Pdf;
 using BrameTix.Mobile.Views.Base;
 using Xamarin.Essentials;

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using BrameTix.Interfaces.Services;
 
 namespace BrameTix.Interfaces.Models.Branch
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using BrameTix.Interfaces.Models.Branch;
-using BrameTix.Interfaces.Models.ResourceManagement;
 
 namespace BrameTix.Interfaces.Models.Member
 {

@@ -18,6 +18,6 @@ namespace BrameTix.Mobile.ViewModel.Registration
         /// Exposes the shared Settings collection itself, so changes made there reach the bound
         /// list.
         /// </summary>
-        public ObservableCollection<Interfaces.Models.App.Registration> RegistrationList => Settings.RegistrationList;
+        public ObservableCollection<BrameTix.Interfaces.Models.App.Registration> RegistrationList => Settings.RegistrationList;
     }
 }

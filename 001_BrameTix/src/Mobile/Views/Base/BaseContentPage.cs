@@ -7,7 +7,6 @@ namespace BrameTix.Mobile.Views.Base
     using BrameTix.Interfaces.Models.Branch;
     using BrameTix.Mobile.Helpers;
     using BrameTix.Mobile.Models;
-    using BrameTix.Mobile.Views.MainMasterDetail;
 
     using Plugin.Fingerprint;
 
@@ -91,7 +90,7 @@ namespace BrameTix.Mobile.Views.Base
 
         protected virtual void OnBranchInfoLoaded(BranchAppInfo info) { }
 
-        protected NavigationPage NavigationPage => App.NavigationPage;
+        protected Xamarin.Forms.NavigationPage NavigationPage => App.NavigationPage;
 
         /// <summary>
         /// Checks only the page directly below the top one, not the whole stack. With a stack of

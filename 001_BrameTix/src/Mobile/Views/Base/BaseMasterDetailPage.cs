@@ -8,7 +8,7 @@ namespace BrameTix.Mobile.Views.Base
     /// Gives master-detail pages the same background resource and iOS safe-area and large-title
     /// setup as BaseContentPage.
     /// </summary>
-    public class BaseMasterDetailPage : MasterDetailPage
+    public class BaseMasterDetailPage : Xamarin.Forms.MasterDetailPage
     {
         public BaseMasterDetailPage()
         {

@@ -7,7 +7,6 @@ using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 
-using BrameTix.Mobile.Logging;
 
 namespace BrameTix.Mobile.Views.Security
 {

@@ -66,7 +66,7 @@ namespace BrameTix.Mobile.Controls.Events.Inbound
     public enum WebViewEventType
     {
         NavigationRequested = 0,
-        NavigationComplete = 1,
+        NavigationCompleted = 1,
         JavascriptCallback = 2
     }
 }

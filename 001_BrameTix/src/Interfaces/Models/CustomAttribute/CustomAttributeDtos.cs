@@ -1,0 +1,10 @@
+namespace BrameTix.Interfaces.Models.CustomAttribute
+{
+    public class CustomAttribute
+    {
+    }
+
+    public class CustomAttributeValue
+    {
+    }
+}

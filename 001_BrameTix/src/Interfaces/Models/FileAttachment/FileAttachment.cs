@@ -1,0 +1,10 @@
+namespace BrameTix.Interfaces.Models.FileAttachment
+{
+    public class FileAttachment
+    {
+    }
+
+    public class FileAttachmentData
+    {
+    }
+}

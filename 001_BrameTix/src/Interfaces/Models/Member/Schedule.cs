@@ -1,0 +1,6 @@
+namespace BrameTix.Interfaces.Models.Member
+{
+    public class Schedule
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BrameTix.Interfaces.Models.MembershipType
+{
+    public class MembershipPayment
+    {
+    }
+}

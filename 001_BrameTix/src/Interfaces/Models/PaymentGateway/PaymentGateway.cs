@@ -1,0 +1,6 @@
+namespace BrameTix.Interfaces.Models.PaymentGateway
+{
+    public class PaymentGateway
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace BrameTix.Interfaces.Models.PaymentMethod
+{
+    public class PaymentMethodFee
+    {
+    }
+
+    public class PaymentGatewaySubmission
+    {
+    }
+}

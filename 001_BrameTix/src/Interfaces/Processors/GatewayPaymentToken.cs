@@ -1,0 +1,6 @@
+namespace BrameTix.Interfaces.Processors
+{
+    public class GatewayPaymentToken
+    {
+    }
+}
