@@ -52,28 +52,32 @@ namespace BrameTix.Mobile.Helpers
 		/// </summary>
 		public static string GetApiUrl(string environment)
 		{
+			// BRAMETIX_API_URL, when set, replaces the URL of every environment.
+			var url = System.Environment.GetEnvironmentVariable("BRAMETIX_API_URL");
 			switch (environment)
 			{
 				case "DEV":
-					return $"https://{InternalIpAddress}:4433";
+					return url ?? $"https://{InternalIpAddress}:4433";
 				case "UAT":
-					return "https://uat-api.membersportal.example";
+					return url ?? "https://uat-api.membersportal.example";
 				case "PRD":
-					return "https://api.membersportal.example";
+					return url ?? "https://api.membersportal.example";
 				default:
 					throw new System.NotImplementedException("Invalid environment " + environment);
 			}
 		}
 		public static string GetSiteUrl(string environment)
 		{
+			// BRAMETIX_SITE_URL, when set, replaces the URL of every environment.
+			var url = System.Environment.GetEnvironmentVariable("BRAMETIX_SITE_URL");
 			switch (environment)
 			{
 				case "DEV":
-					return $"http://{InternalIpAddress}";
+					return url ?? $"http://{InternalIpAddress}";
 				case "UAT":
-					return "https://uat.membersportal.example";
+					return url ?? "https://uat.membersportal.example";
 				case "PRD":
-					return "https://secure.membersportal.example";
+					return url ?? "https://secure.membersportal.example";
 				default:
 					throw new System.NotImplementedException("Invalid environment " + environment);
 			}
