@@ -239,7 +239,7 @@ namespace BrameTix.Server
 			return new
 			{
 				branch.BranchId,
-				branch.BranchKey,
+				PublicKey = branch.BranchKey,
 				branch.Name,
 				Logo = Site.Absolute(site, branch.Logo),
 				LogoThumbnail = Site.Absolute(site, branch.Logo),

@@ -24,7 +24,7 @@ namespace BrameTix.Interfaces.Models.App
         /// One per registration; a push notification's RegistrationKey names it.
         /// </summary>
         [JsonIgnore]
-        public string Key => $"{Environment}|{Branch?.BranchKey}|{(User != null ? "U" + User.UserId : "M" + Member?.MemberKey)}";
+        public string Key => $"{Environment}|{Branch?.PublicKey}|{(User != null ? "U" + User.UserId : "M" + Member?.MemberKey)}";
 
         [JsonIgnore]
         public string Name => Member?.FullName ?? User?.Name;
@@ -40,7 +40,7 @@ namespace BrameTix.Interfaces.Models.App
         /// </summary>
         public string ToRegistrationToken()
         {
-            var instance = User != null ? $"U|{Branch.BranchKey}|{User.UserId}" : $"M|{Branch.BranchKey}|{Member.MemberKey}";
+            var instance = User != null ? $"U|{Branch.PublicKey}|{User.UserId}" : $"M|{Branch.PublicKey}|{Member.MemberKey}";
             return $"{instance}|{DateTime.UtcNow.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)}|{Environment}";
         }
     }

@@ -14,6 +14,7 @@ namespace BrameTix.Mobile.Views.Base
     using Xamarin.Forms.PlatformConfiguration;
     using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
+    using NavigationPage = Xamarin.Forms.NavigationPage;
     using Page = Xamarin.Forms.Page;
 
     /// <summary>
@@ -90,7 +91,7 @@ namespace BrameTix.Mobile.Views.Base
 
         protected virtual void OnBranchInfoLoaded(BranchAppInfo info) { }
 
-        protected Xamarin.Forms.NavigationPage NavigationPage => App.NavigationPage;
+        protected NavigationPage NavigationPage => App.NavigationPage;
 
         /// <summary>
         /// Checks only the page directly below the top one, not the whole stack. With a stack of
