@@ -7,14 +7,11 @@ using Android.Content.PM;
 using Android.Runtime;
 using Android.OS;
 using Android.Content;
-using Android.Hardware.Fingerprints;
-using Android.Views.InputMethods;
 using Android.Views;
 
 using Acr.UserDialogs;
 
 using Autofac;
-using BrameTix.Mobile.Business;
 using BrameTix.Mobile.Droid.Notifications;
 using BrameTix.Mobile.Helpers;
 using BrameTix.Mobile.Models;

@@ -1,6 +1,5 @@
 using System.Net.Http;
 using BrameTix.Mobile.Repositories;
-using Java.Net;
 using Javax.Net.Ssl;
 
 namespace BrameTix.Mobile.Droid.Http

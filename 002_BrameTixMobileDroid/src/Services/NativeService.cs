@@ -6,12 +6,12 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Webkit;
 using AndroidX.Core.Content;
-using BrameTix.Mobile.Exceptions;
 using BrameTix.Mobile.Interfaces;
-using Java.Interop;
 using Xamarin.Essentials;
 using ZXing.Net.Mobile.Android;
 using Uri = Android.Net.Uri;
+
+[assembly: Xamarin.Forms.Dependency(typeof(BrameTix.Mobile.Droid.Services.NativeService))]
 
 namespace BrameTix.Mobile.Droid.Services
 {

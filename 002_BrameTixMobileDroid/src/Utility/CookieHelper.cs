@@ -4,6 +4,8 @@ using System.Net.Http;
 using Android.Webkit;
 using BrameTix.Mobile.Utility;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrameTix.Mobile.Droid.Utility.CookieHelper))]
+
 namespace BrameTix.Mobile.Droid.Utility
 {
     public class CookieHelper : ICookieHelper
