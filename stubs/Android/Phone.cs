@@ -39,6 +39,14 @@ namespace Android
 
 		public static void PromptStoreRating() => StoreRatingPrompts++;
 
+		/// <summary>
+		/// The app's network requests in flight count as work the phone is doing, so WaitIdle waits
+		/// for them and for what their replies set off.
+		/// </summary>
+		public static void BeginRequest() => Interlocked.Increment(ref pendingOperations);
+
+		public static void EndRequest() => Interlocked.Decrement(ref pendingOperations);
+
 		public static SynchronizationContext MainContext { get; } = new MainThreadContext();
 
 		public static bool IsMainThread => Thread.CurrentThread == mainThread;

@@ -1,6 +1,7 @@
 // Stand-in for ServiceStack's client (ServiceStack.Client): JsonHttpClient posts a request DTO as JSON
 // to the base URI plus the DTO's [Route] path and reads the JSON reply into the DTO's IReturn<T> type.
 using System;
+using Android;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
@@ -98,9 +99,18 @@ namespace ServiceStack
 			}
 
 			HttpResponseMessage response;
-			using (request)
+			// A request in flight is work the phone is doing.
+			Phone.BeginRequest();
+			try
 			{
-				response = await HttpClient.SendAsync(request).ConfigureAwait(false);
+				using (request)
+				{
+					response = await HttpClient.SendAsync(request).ConfigureAwait(false);
+				}
+			}
+			finally
+			{
+				Phone.EndRequest();
 			}
 
 			ResponseFilter?.Invoke(response);
