@@ -1,8 +1,3 @@
-extern alias Server;
-
-using System;
-using System.Linq;
-using Acr.UserDialogs;
 using Android;
 using BrameTix.Mobile;
 using BrameTix.Mobile.Droid;
@@ -12,7 +7,6 @@ using Microsoft.AppCenter;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
-using StandInServer = Server::BrameTix.Server.StandInServer;
 
 namespace BrameTix.Tests
 {
@@ -22,25 +16,9 @@ namespace BrameTix.Tests
     /// </summary>
     public class LaunchTests
     {
-        static readonly StandInServer Server = StandInServer.StartAsync().GetAwaiter().GetResult();
-
         public LaunchTests()
         {
-            Environment.SetEnvironmentVariable("BRAMETIX_API_URL", Server.Url);
-            Environment.SetEnvironmentVariable("BRAMETIX_SITE_URL", Server.Url);
-            Environment.SetEnvironmentVariable("BRAMETIX_SNS_URL", Server.Url);
-            Phone.WaitIdle();
-            Phone.Crashes.Clear();
-            Device.Reset();
-            // The phone looks for the MainLauncher activity among the loaded assemblies.
-            Assert.NotNull(typeof(SplashActivity).Assembly);
-            Device.Launch();
-            Assert.True(Phone.WaitIdle());
-            // The club's app info loads behind a loading dialog, off the main thread.
-            for (var i = 0; i < 100 && UserDialogs.Shown.Any(d => d.IsShowing); i++)
-            {
-                Phone.WaitIdle();
-            }
+            PhoneApp.Launch();
         }
 
         [Fact]
