@@ -24,7 +24,7 @@ namespace ZXing.Net.Mobile.Forms
 		}
 
 		/// <summary>
-		/// Shows a QR code holding the text to every scanner view that is scanning and is on a page;
+		/// Shows a QR code holding the text to every scanner view that is scanning and is on screen;
 		/// returns how many read it, once their OnScanResult handlers have returned.
 		/// </summary>
 		public static int Present(string text)
@@ -54,22 +54,39 @@ namespace ZXing.Net.Mobile.Forms
 				views.RemoveAll(w => !w.TryGetTarget(out _));
 				return views
 					.Select(w => w.TryGetTarget(out var v) ? v : null)
-					.Where(v => v != null && v.IsScanning && IsOnPage(v))
+					.Where(v => v != null && v.IsScanning && IsOnScreen(v))
 					.ToList();
 			}
 		}
 
-		private static bool IsOnPage(Element element)
+		/// <summary>
+		/// Only a view on the page on top of the app's MainPage (through navigation and flyout
+		/// pages) has its camera preview on screen.
+		/// </summary>
+		private static bool IsOnScreen(Element element)
 		{
-			for (var e = element.Parent; e != null; e = e.Parent)
+			var e = element.Parent;
+			while (e != null && !(e is Page))
 			{
-				if (e is Page)
-				{
-					return true;
-				}
+				e = e.Parent;
 			}
 
-			return false;
+			var top = Application.Current?.MainPage;
+			while (true)
+			{
+				if (top is FlyoutPage flyout && flyout.Detail != null)
+				{
+					top = flyout.Detail;
+				}
+				else if (top is IPageContainer<Page> container && container.CurrentPage != null)
+				{
+					top = container.CurrentPage;
+				}
+				else
+				{
+					return e != null && e == top;
+				}
+			}
 		}
 
 		private static Result Decode(byte[] pixels, int width, int height, ZXing.Mobile.MobileBarcodeScanningOptions scanning)

@@ -28,6 +28,8 @@ namespace BrameTix.Tests
             Environment.SetEnvironmentVariable("BRAMETIX_API_URL", Server.Url);
             Environment.SetEnvironmentVariable("BRAMETIX_SITE_URL", Server.Url);
             Environment.SetEnvironmentVariable("BRAMETIX_SNS_URL", Server.Url);
+            // The phone looks for the app's activities among the loaded assemblies.
+            Assert.NotNull(typeof(BrameTix.Mobile.Droid.SplashActivity).Assembly);
         }
 
         /// <summary>
@@ -38,7 +40,7 @@ namespace BrameTix.Tests
         {
             Phone.WaitIdle();
             Device.Reset();
-            if (!keepData)
+            if (!keepData && File.Exists(CrossSettings.FilePath))
             {
                 File.Delete(CrossSettings.FilePath);
             }
@@ -47,6 +49,7 @@ namespace BrameTix.Tests
             typeof(Settings).GetField("_registrationList", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(GlobalSettings).GetProperty(nameof(GlobalSettings.BranchAppInfo)).SetValue(null, null);
             GlobalSettings.CurrentEnvironment = "";
+            ((System.Collections.IList)Rg.Plugins.Popup.Services.PopupNavigation.Instance.GetType().GetField("stack", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Rg.Plugins.Popup.Services.PopupNavigation.Instance)).Clear();
             lock (Phone.Crashes) Phone.Crashes.Clear();
 
             if (intent == null) Device.Launch();

@@ -402,7 +402,7 @@ namespace Android
 
 		private static FirebaseMessagingService MessagingService()
 		{
-			var type = AppTypes().FirstOrDefault(t => typeof(FirebaseMessagingService).IsAssignableFrom(t) && !t.IsAbstract)
+			var type = AppTypes().FirstOrDefault(t => typeof(FirebaseMessagingService).IsAssignableFrom(t) && t != typeof(FirebaseMessagingService) && !t.IsAbstract)
 				?? throw new InvalidOperationException("The app has no FirebaseMessagingService");
 			return (FirebaseMessagingService)Activator.CreateInstance(type);
 		}
