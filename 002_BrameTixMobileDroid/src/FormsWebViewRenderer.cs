@@ -54,7 +54,8 @@ namespace BrameTix.Mobile.Droid
         {
             base.OnElementPropertyChanged(sender, e);
 
-            if (e.PropertyName == FormsWebView.UriProperty.PropertyName)
+            // Uri following the page shown (OnPageStarted) loads nothing.
+            if (e.PropertyName == FormsWebView.UriProperty.PropertyName && Element.Uri != Control.Url)
             {
                 LoadUri();
             }
@@ -84,6 +85,15 @@ namespace BrameTix.Mobile.Droid
                 var result = (NavigationRequestedDelegate)element.InvokeEvent(WebViewEventType.NavigationRequested,
                     new NavigationRequestedDelegate(element, request.Url.ToString()));
                 return result.Cancel;
+            }
+
+            /// <summary>
+            /// The element's Uri follows the page the web view shows, so setting Uri back to an
+            /// earlier page (history, back) loads it again.
+            /// </summary>
+            public override void OnPageStarted(Android.Webkit.WebView view, string url, Android.Graphics.Bitmap favicon)
+            {
+                renderer.Element.Uri = url;
             }
         }
     }
