@@ -158,13 +158,13 @@ namespace BrameTix.Tests
             TapLink(web, "/cmqrcode");
             Assert.IsType<ShowQrCodePage>(Screen.Page);
 
-            Back();
+            PhoneApp.Back();
             Assert.Same(home, Screen.Page);
             Assert.EndsWith("/Booking.mvc/Timetable", web.Url);
-            Back();
+            PhoneApp.Back();
             Assert.Same(home, Screen.Page);
             Assert.Equal(portal, web.Url);
-            Back();
+            PhoneApp.Back();
             Assert.IsType<RegistrationListPage>(Screen.Page);
         }
 
@@ -212,7 +212,7 @@ namespace BrameTix.Tests
             var jane = AddMember(1);
             var john = AddMember(2);
             Open(jane);
-            Back();
+            PhoneApp.Back();
             Android.Webkit.CookieManager.Instance.SetCookie(Server.Url, "theme=dark");
 
             Open(john);
@@ -307,7 +307,7 @@ namespace BrameTix.Tests
                 Assert.Equal(prompts, Phone.StoreRatingPrompts);
                 PhoneApp.Tap(join);
                 Assert.IsType<BrowserPage>(Screen.Page);
-                Back();
+                PhoneApp.Back();
             }
 
             Assert.Equal(prompts + 1, Phone.StoreRatingPrompts);
@@ -359,7 +359,7 @@ namespace BrameTix.Tests
         {
             PhoneApp.Launch();
             var page = Show(() => new CustomNavBarPage());
-            var icons = Host.OnMain(() => Descendants(page).OfType<Label>().SelectMany(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Select(g => (l, g))).ToList());
+            var icons = Host.OnMain(() => PhoneApp.Descendants(page).OfType<Label>().SelectMany(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Select(g => (l, g))).ToList());
 
             Assert.Equal(2, icons.Count);
             foreach (var (label, tap) in icons)
@@ -392,7 +392,7 @@ namespace BrameTix.Tests
             PhoneApp.Do(async () => await App.NavigationPage.Navigation.PushModalAsync(browser));
 
             PhoneApp.Do(() => browser.SetUrl(Server.Url + "/Terms.mvc/Branch/1"));
-            Assert.Equal(Server.Url + "/Terms.mvc/Branch/1", Host.OnMain(() => ((UrlWebViewSource)Descendants(browser).OfType<Xamarin.Forms.WebView>().Single().Source).Url));
+            Assert.Equal(Server.Url + "/Terms.mvc/Branch/1", Host.OnMain(() => ((UrlWebViewSource)PhoneApp.Descendants(browser).OfType<Xamarin.Forms.WebView>().Single().Source).Url));
 
             // The phone stand-in shows no modal pages, so back goes to the page as Android's platform sends it.
             PhoneApp.Do(() => browser.SendBackButtonPressed());
@@ -432,12 +432,6 @@ namespace BrameTix.Tests
             Assert.True(condition());
         }
 
-        private static void Back()
-        {
-            Device.Back();
-            Settle();
-        }
-
         /// <summary>
         /// Registers a member by their registration token, as a scan does.
         /// </summary>
@@ -474,21 +468,18 @@ namespace BrameTix.Tests
             return page;
         }
 
-        private static IEnumerable<Element> Descendants(Element element) =>
-            element.LogicalChildren.SelectMany(c => new[] { c }.Concat(Descendants(c)));
-
         private static Entry Entry(Page page, string placeholder) =>
-            Host.OnMain(() => Descendants(page).OfType<Entry>().Single(e => e.Placeholder == placeholder));
+            Host.OnMain(() => PhoneApp.Descendants(page).OfType<Entry>().Single(e => e.Placeholder == placeholder));
 
         private static Button ButtonOf(Page page, string text) =>
-            Host.OnMain(() => Descendants(page).OfType<Button>().Single(b => b.Text == text));
+            Host.OnMain(() => PhoneApp.Descendants(page).OfType<Button>().Single(b => b.Text == text));
 
         /// <summary>
         /// The error label under the entry with this placeholder.
         /// </summary>
         private static Label LabelUnder(Page page, string placeholder)
         {
-            var entry = Descendants(page).OfType<Entry>().Single(e => e.Placeholder == placeholder);
+            var entry = PhoneApp.Descendants(page).OfType<Entry>().Single(e => e.Placeholder == placeholder);
             return ((Layout<View>)entry.Parent).Children.OfType<Label>().Single();
         }
     }

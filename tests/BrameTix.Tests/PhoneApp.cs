@@ -1,6 +1,8 @@
 extern alias Server;
 
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using Android;
@@ -79,5 +81,20 @@ namespace BrameTix.Tests
             Host.OnMain(() => (T)element.FindByName(name));
 
         public static void Tap(Button button) => Do(() => button.SendClicked());
+
+        /// <summary>
+        /// The phone's back button.
+        /// </summary>
+        public static void Back()
+        {
+            Device.Back();
+            Idle();
+        }
+
+        /// <summary>
+        /// Every element below this one; read it on the main thread.
+        /// </summary>
+        public static IEnumerable<Element> Descendants(Element element) =>
+            element.LogicalChildren.SelectMany(c => new[] { c }.Concat(Descendants(c)));
     }
 }

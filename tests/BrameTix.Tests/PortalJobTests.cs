@@ -61,12 +61,6 @@ namespace BrameTix.Tests
             PhoneApp.Idle();
         }
 
-        static void Back()
-        {
-            Device.Back();
-            PhoneApp.Idle();
-        }
-
         static string LastAlert => Device.Screen.LastOrDefault(s => s.StartsWith("Alert: "))?.Split(": ")[1];
 
         [Fact]
@@ -112,9 +106,9 @@ namespace BrameTix.Tests
             Tap(web, "totop");
             Assert.Equal(Site + "/Branch.mvc/RedirectToRegister/1#top", web.Url);
 
-            Back();
+            PhoneApp.Back();
             Assert.Equal(Site + "/Branch.mvc/RedirectToOnlineJoining/1", web.Url);
-            Back();
+            PhoneApp.Back();
             Assert.IsType<RegistrationListPage>(Screen.Page);
         }
 
@@ -134,7 +128,7 @@ namespace BrameTix.Tests
             Tap(web, "qrcode");
             Assert.IsType<ShowQrCodePage>(Screen.Page);
             Assert.Equal(new[] { "Jane Smith", "100001" }, Screen.Texts);
-            Back();
+            PhoneApp.Back();
 
             // A report opens in the PDF viewer page, released when HomePage shows again.
             Tap(web, "report");
@@ -142,7 +136,7 @@ namespace BrameTix.Tests
             Assert.Equal((true, 1), (viewer.IsDocumentLoaded, viewer.PageCount));
             var progress = UserDialogs.Shown.Last(d => d.Kind == "Progress");
             Assert.Equal(("Downloading", 100, false), (progress.Title, progress.PercentComplete, progress.IsShowing));
-            Back();
+            PhoneApp.Back();
             Assert.Same(home, Screen.Page);
             Assert.False(viewer.IsDocumentLoaded);
 
@@ -181,7 +175,7 @@ namespace BrameTix.Tests
             Tap(web, "menu-2");
             Tap(web, "totop");
             Assert.Equal(Site + "/Member.mvc/List#top", web.Url);
-            Back();
+            PhoneApp.Back();
             Assert.Equal(home, web.Url);
 
             // cmgoback walks the history too.
@@ -207,7 +201,7 @@ namespace BrameTix.Tests
             Assert.Single(Device.Screen, s => s == "Progress: Downloading");
             Assert.Equal(new[] { "RegistrationListPage", "HomePage", "PdfViewer" },
                 Host.OnMain(() => App.NavigationPage.Navigation.NavigationStack.Select(p => p.GetType().Name).ToArray()));
-            Back();
+            PhoneApp.Back();
 
             // Another club's attachment is not served to this session.
             Tap(web, Site + "/FileAttachment.mvc/Download/2");

@@ -289,14 +289,11 @@ namespace BrameTix.Tests
         {
             var list = List();
             var view = Host.OnMain(() => list.Swipe(item, direction));
-            var icon = Host.OnMain(() => Views(view).Single(v => v.GestureRecognizers.Any()));
+            var icon = Host.OnMain(() => PhoneApp.Descendants(view).OfType<View>().Single(v => v.GestureRecognizers.Any()));
             PhoneApp.Do(() => icon.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(icon));
         }
 
-        static IEnumerable<View> Views(Element element) =>
-            element.LogicalChildren.OfType<View>().SelectMany(Views).Prepend(element as View).Where(v => v != null);
-
-        static IEnumerable<Button> Buttons(Element element) => Host.OnMain(() => Views(element).OfType<Button>().ToList());
+        static IEnumerable<Button> Buttons(Element element) => Host.OnMain(() => PhoneApp.Descendants(element).OfType<Button>().ToList());
 
         static T WaitFor<T>(Func<T> read) where T : class
         {
