@@ -405,16 +405,11 @@ namespace BrameTix.Tests
         private static Navigator Navigator => Bootstrapper.Container.Resolve<Navigator>();
 
         /// <summary>
-        /// Waits for the app, and for a server call it waits on behind a loading dialog.
+        /// Waits for the app, and checks no loading dialog is left showing.
         /// </summary>
         private static void Settle()
         {
-            var deadline = DateTime.UtcNow.AddSeconds(30);
-            do
-            {
-                PhoneApp.Idle();
-            }
-            while (UserDialogs.Showing.Any() && DateTime.UtcNow < deadline);
+            PhoneApp.Idle();
             Assert.Empty(UserDialogs.Showing);
         }
 
