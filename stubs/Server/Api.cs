@@ -110,7 +110,11 @@ namespace BrameTix.Server
 				var phone = StandInServer.NormalizePhone(parts[1], parts[2]);
 				var members = server.MembersWithPhone(phone, BranchFilter(parts.Length > 3 ? parts[3] : null));
 				if (members.Count > 0)
-					server.SmsOutbox[phone] = System.Security.Cryptography.RandomNumberGenerator.GetInt32(100000, 1000000).ToString();
+				{
+					var sms = server.SmsOutbox[phone] = System.Security.Cryptography.RandomNumberGenerator.GetInt32(100000, 1000000).ToString();
+					// The message as it reaches the phone.
+					Console.WriteLine($"SMS to {phone}: Your verification code is {sms}");
+				}
 				await Reply(ctx, Ok(new { Result = members.Count > 0 }));
 			});
 

@@ -1,6 +1,6 @@
 // Stand-in for the club's members web site: the login redirect that turns an API session into the
-// site's ss-id cookie, the portal pages, the join and register pages, a report (PDF), file
-// attachments and the branch logo (PNG).
+// site's ss-id cookie, the portal pages (a booking page offers its bookings for the phone's
+// calendar), the join and register pages, a report (PDF), file attachments and the branch logo (PNG).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,6 +9,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Text.Json;
 using System.Threading.Tasks;
 using BrameTix.Mobile.Helpers;
 using Microsoft.AspNetCore.Builder;
@@ -144,6 +145,10 @@ namespace BrameTix.Server
 			lock (server.Sync)
 				links.AddRange(server.Data.Attachments.Where(a => a.BranchId == branch.BranchId)
 					.Select(a => ($"attachment-{a.FileAttachmentId}", $"{site}/FileAttachment.mvc/Download/{a.FileAttachmentId}", a.Filename)));
+			lock (server.Sync)
+				links.AddRange(server.Data.Bookings
+					.Where(b => b.BranchId == branch.BranchId && string.Equals(b.Page, ctx.Request.Path.Value, StringComparison.OrdinalIgnoreCase))
+					.Select(b => ($"calendar-{b.BookingId}", "cmcalendar://add/?" + Convert.ToBase64String(JsonSerializer.SerializeToUtf8Bytes(new { b.Name, b.StartDate, b.EndDate })), "Add to calendar: " + b.Name)));
 			links.Add(("share", $"cmshare://?title={Uri.EscapeDataString(branch.Name)}&url={Uri.EscapeDataString(shareUrl)}&text={Uri.EscapeDataString("Join me at " + branch.Name)}", "Share"));
 			links.Add(("qrcode", $"{site}/cmqrcode", "My card"));
 			links.Add(("goback", $"{site}/cmgoback/", "Back"));

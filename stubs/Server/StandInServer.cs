@@ -87,6 +87,19 @@ namespace BrameTix.Server
 		public string Content { get; set; }
 	}
 
+	/// <summary>
+	/// A class or court booking, offered for the phone's calendar on its portal page.
+	/// </summary>
+	public class BookingData
+	{
+		public int BookingId { get; set; }
+		public int BranchId { get; set; }
+		public string Page { get; set; }
+		public string Name { get; set; }
+		public DateTime StartDate { get; set; }
+		public DateTime EndDate { get; set; }
+	}
+
 	public class ServerData
 	{
 		public List<AppInfoData> AppInfos { get; set; } = new List<AppInfoData>();
@@ -94,6 +107,7 @@ namespace BrameTix.Server
 		public List<UserData> Users { get; set; } = new List<UserData>();
 		public List<MemberData> Members { get; set; } = new List<MemberData>();
 		public List<AttachmentData> Attachments { get; set; } = new List<AttachmentData>();
+		public List<BookingData> Bookings { get; set; } = new List<BookingData>();
 	}
 
 	/// <summary>

@@ -22,7 +22,7 @@ namespace Syncfusion.ListView.XForms
 		public object ItemData { get; }
 	}
 
-	public class SfListView : View
+	public class SfListView : View, IViewContainer<View>
 	{
 		public static readonly BindableProperty ItemsSourceProperty =
 			BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(SfListView), null,
@@ -111,6 +111,8 @@ namespace Syncfusion.ListView.XForms
 		/// The views made from ItemTemplate for Items, each bound to its item.
 		/// </summary>
 		public IReadOnlyList<View> ItemViews => itemViews;
+
+		IList<View> IViewContainer<View>.Children => itemViews;
 
 		/// <summary>
 		/// The person taps a shown item.

@@ -98,6 +98,8 @@ namespace ZXing.Net.Mobile.Forms
 				TryInverted = scanning.TryInverted,
 			};
 			reader.Options.TryHarder = scanning.TryHarder ?? false;
+			// The picture is a clean, straight rendering of the code.
+			reader.Options.PureBarcode = true;
 			if (scanning.PossibleFormats != null && scanning.PossibleFormats.Count > 0)
 			{
 				reader.Options.PossibleFormats = scanning.PossibleFormats;

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using Acr.UserDialogs;
 using Amazon.CloudWatchLogs;
@@ -28,7 +27,6 @@ using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
-using Plugin.Calendars;
 using Plugin.Fingerprint;
 using Rg.Plugins.Popup.Services;
 using Syncfusion.ListView.XForms;
@@ -102,6 +100,10 @@ namespace BrameTix.Tests
             {
                 Assert.IsType<HomePage>(Screen.Page);
                 Assert.EndsWith("/Booking.mvc/Timetable", Device.WebViews.Last().Url);
+
+                // The notification is followed once: logging out reaches the list, which stays.
+                TapLink(Device.WebViews.Last(), Server.Url + "/cmlogout");
+                Assert.IsType<RegistrationListPage>(Screen.Page);
             }
             else
             {
@@ -118,10 +120,12 @@ namespace BrameTix.Tests
         [InlineData("/app", 0)]
         public void AnAppLinkWithAnIdRegistersThatToken(string link, int registered)
         {
-            var url = Server.Url + string.Format(link, Server.RegistrationToken(Server.Member(2)));
-            PhoneApp.Launch(new Intent(Intent.ActionView, Android.Net.Uri.Parse(url)) { Component = typeof(MainActivity) });
+            // A browser hands the link over without naming an activity.
+            var url = "https://secure.membersportal.example" + string.Format(link, Server.RegistrationToken(Server.Member(2)));
+            PhoneApp.Launch(new Intent(Intent.ActionView, Android.Net.Uri.Parse(url)).AddCategory(Intent.CategoryBrowsable));
             Settle();
 
+            Assert.IsType<MainActivity>(Device.CurrentActivity);
             Assert.Equal(registered, Settings.RegistrationList.Count);
             Assert.Equal(registered, Settings.RegistrationList.Count(r => r.Member?.MemberId == 2));
         }
@@ -311,34 +315,6 @@ namespace BrameTix.Tests
             }
 
             Assert.Equal(prompts + 1, Phone.StoreRatingPrompts);
-        }
-
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void AddCalendarAddsTheBookingToTheFirstEditableCalendar(bool phoneHasCalendar)
-        {
-            PhoneApp.Launch();
-            CrossCalendars.Reset();
-            var native = DependencyService.Resolve<INativeService>();
-            PhoneApp.Do(async () =>
-            {
-                await native.RequestCalendarReadPermission();
-                await native.RequestCalendarWritePermission();
-                if (phoneHasCalendar)
-                {
-                    await CrossCalendars.Current.AddOrUpdateCalendarAsync(new Plugin.Calendars.Abstractions.Calendar { AccountName = "Personal" });
-                }
-            });
-            var booking = JsonConvert.SerializeObject(new CalendarEntry { Name = "Swimming", StartDate = new DateTime(2030, 5, 1, 19, 0, 0), EndDate = new DateTime(2030, 5, 1, 20, 0, 0) });
-
-            PhoneApp.Do(() => UIHelper.AddCalendar("cmcalendar://add/?" + Convert.ToBase64String(Encoding.UTF8.GetBytes(booking))));
-
-            var calendar = Assert.Single(CrossCalendars.Calendars);
-            Assert.Equal(phoneHasCalendar ? "Personal" : Phone.AppLabel, calendar.AccountName);
-            var added = Assert.Single(CrossCalendars.EventsOf(calendar.ExternalID));
-            Assert.Equal(("Swimming", new DateTime(2030, 5, 1, 19, 0, 0)), (added.Name, added.Start));
-            Assert.Contains(UserDialogs.Shown, d => d.Message == "Booking added to calendar.");
         }
 
         // ---- job 14: screens nothing opens ----

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -15,6 +16,10 @@ using BrameTix.Mobile.Models;
 using BrameTix.Mobile.Pdf;
 using BrameTix.Mobile.Views.Registration;
 using BrameTix.Mobile.Views.Security;
+using Newtonsoft.Json;
+using Plugin.Calendars;
+using Plugin.Calendars.Abstractions;
+using Syncfusion.ListView.XForms;
 using Syncfusion.SfPdfViewer.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -188,6 +193,40 @@ namespace BrameTix.Tests
             // cmlogout leaves however much history there is.
             Tap(web, "logout");
             Assert.IsType<RegistrationListPage>(Screen.Page);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ATimetableCalendarLinkAddsTheBookingToTheFirstEditableCalendar(bool phoneHasCalendar)
+        {
+            // Opened from the list, which asks for the calendar permissions.
+            PhoneApp.Launch();
+            CrossCalendars.Reset();
+            PhoneApp.Do(async () => await Bootstrapper.Container.Resolve<Navigator>().Register(PhoneApp.Server.RegistrationToken(PhoneApp.Server.Member(1))));
+            var list = PhoneApp.Find<SfListView>(Screen.Page, "listView");
+            PhoneApp.Do(() => list.Tap(Settings.RegistrationList.Single()));
+            var web = Web(Assert.IsType<HomePage>(Screen.Page).Browser);
+            if (phoneHasCalendar)
+            {
+                PhoneApp.Do(async () => await CrossCalendars.Current.AddOrUpdateCalendarAsync(new Calendar { AccountName = "Personal" }));
+            }
+
+            Tap(web, "menu-5");
+            Tap(web, "calendar-2");
+
+            var calendar = Assert.Single(CrossCalendars.Calendars);
+            Assert.Equal(phoneHasCalendar ? "Personal" : Phone.AppLabel, calendar.AccountName);
+            var added = Assert.Single(CrossCalendars.EventsOf(calendar.ExternalID));
+            Assert.Equal(("Swimming", new DateTime(2030, 5, 8, 19, 0, 0), new DateTime(2030, 5, 8, 20, 0, 0)), (added.Name, added.Start, added.End));
+            Assert.Contains(UserDialogs.Shown, d => d.Message == "Booking added to calendar.");
+            Assert.Equal(Site + "/Booking.mvc/Timetable", web.Url);
+
+            // A booking that ends before it starts is refused by the calendar.
+            var booking = JsonConvert.SerializeObject(new CalendarEntry { Name = "Swimming", StartDate = added.End, EndDate = added.Start });
+            Tap(web, "cmcalendar://add/?" + Convert.ToBase64String(Encoding.UTF8.GetBytes(booking)));
+            Assert.Contains(UserDialogs.Shown, d => d.Message == "Failed to add booking to calendar.");
+            Assert.Single(CrossCalendars.EventsOf(calendar.ExternalID));
         }
 
         [Fact]

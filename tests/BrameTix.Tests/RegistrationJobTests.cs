@@ -111,6 +111,11 @@ namespace BrameTix.Tests
             Assert.Contains(Device.Screen, s => s.StartsWith(alert));
             Assert.Same(page, Screen.Page);
             Assert.Empty(Settings.RegistrationList);
+
+            // The close label shows the theme's close icon, and a tap on it leaves the page.
+            var close = Host.OnMain(() => PhoneApp.Descendants(page).OfType<Label>().Single(l => l.Text == "\uf00d"));
+            PhoneApp.Do(() => ((TapGestureRecognizer)close.GestureRecognizers[0]).SendTapped(close));
+            Assert.NotSame(page, Screen.Page);
         }
 
         [Fact]

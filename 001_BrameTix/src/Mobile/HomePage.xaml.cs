@@ -77,6 +77,11 @@ namespace BrameTix.Mobile {
                 eventobj.Cancel = true;
                 return eventobj;
             }
+            if (uri.StartsWith("cmcalendar")) {
+                UIHelper.AddCalendar(uri);
+                eventobj.Cancel = true;
+                return eventobj;
+            }
             if (uri.EndsWith("cmgoback/")) {
                 this.GoBack();
                 eventobj.Cancel = true;

@@ -2,6 +2,7 @@
 // that declare them in the manifest. The phone (Android.Device) runs the activity lifecycle on its
 // main thread.
 using System;
+using System.Linq;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
@@ -111,6 +112,25 @@ namespace Android.App
 		}
 
 		public string[] Actions { get; }
+
+		public string[] Categories { get; set; }
+
+		public string DataScheme { get; set; }
+
+		public string[] DataHosts { get; set; }
+
+		/// <summary>
+		/// Whether an intent that starts an activity matches, as Android matches it: the action, each
+		/// of the intent's categories and CATEGORY_DEFAULT, and the data's scheme and host (a filter
+		/// without a scheme takes only intents without data).
+		/// </summary>
+		internal bool Matches(Intent intent)
+		{
+			var data = intent.Data;
+			return Actions.Contains(intent.Action)
+				&& intent.Categories.Append(Intent.CategoryDefault).All(c => Categories?.Contains(c) == true)
+				&& (DataScheme == null ? data == null : data?.Scheme == DataScheme && (DataHosts == null || DataHosts.Contains(data.Host)));
+		}
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -1,6 +1,7 @@
 // Stand-in for the Android SDK's Android.Content: contexts, intents and content providers, as the app
 // and the plug-ins call them. What a context starts or grants goes to the phone (Android.Device).
 using System;
+using System.Collections.Generic;
 using Android.Content.PM;
 using Android.OS;
 
@@ -42,6 +43,8 @@ namespace Android.Content
 		public const string ExtraSubject = "android.intent.extra.SUBJECT";
 		public const string ExtraTitle = "android.intent.extra.TITLE";
 		public const string ExtraIntent = "android.intent.extra.INTENT";
+		public const string CategoryDefault = "android.intent.category.DEFAULT";
+		public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
 
 		public Intent()
 		{
@@ -70,6 +73,7 @@ namespace Android.Content
 			Type = other.Type;
 			Flags = other.Flags;
 			Component = other.Component;
+			Categories.AddRange(other.Categories);
 			if (other.Extras != null)
 			{
 				PutExtras(other.Extras);
@@ -93,6 +97,14 @@ namespace Android.Content
 		/// The activity class an explicit intent names.
 		/// </summary>
 		public Type Component { get; set; }
+
+		public List<string> Categories { get; } = new List<string>();
+
+		public Intent AddCategory(string category)
+		{
+			Categories.Add(category);
+			return this;
+		}
 
 		public Intent PutExtra(string name, string value)
 		{

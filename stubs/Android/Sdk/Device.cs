@@ -101,14 +101,14 @@ namespace Android
 
 		/// <summary>
 		/// Another app (a browser following an app link, the notification shade) starts the app's
-		/// activity: the intent's Component, or the activity whose IntentFilter lists its action.
+		/// activity: the intent's Component, or the activity with an IntentFilter that matches it.
 		/// </summary>
 		public static void Launch(Intent intent)
 		{
 			if (intent.Component == null)
 			{
 				intent.Component = AppTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) &&
-						t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)))
+						t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Matches(intent)))
 					?? throw new ActivityNotFoundException("No Activity found to handle " + intent);
 			}
 
@@ -376,6 +376,12 @@ namespace Android
 			{
 				previous.Resumed = false;
 				previous.PerformPause();
+			}
+
+			if (activities.Count == 0)
+			{
+				// The app's process starts: its LocalApplicationData is the app's own data folder.
+				Environment.SetEnvironmentVariable("XDG_DATA_HOME", Phone.DataDirectory);
 			}
 
 			var activity = (Activity)Activator.CreateInstance(type);

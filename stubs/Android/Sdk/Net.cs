@@ -52,6 +52,11 @@ namespace Android.Net
 
 		internal string Authority => Decode(EncodedAuthority);
 
+		/// <summary>
+		/// The authority without user information and port, or null.
+		/// </summary>
+		public string Host => Authority?.Substring(Authority.LastIndexOf('@') + 1).Split(':')[0];
+
 		internal string EncodedPath { get; }
 
 		public string Path => Decode(EncodedPath);

@@ -25,7 +25,7 @@ namespace BrameTix.Mobile.Views.Registration
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegistrationListPage : BaseContentPage
     {
-        readonly string notificationMessageJson;
+        string notificationMessageJson;
         bool isLoaded;
 
         public RegistrationListPage(string notificationMessageJson)
@@ -41,11 +41,12 @@ namespace BrameTix.Mobile.Views.Registration
         {
             base.OnAppearing();
 
-            // A JSON payload passed in from a notification navigates on every appearance, not just
-            // the first.
+            // A JSON payload passed in from a notification navigates once: it is used up when it
+            // has been followed.
             if (!string.IsNullOrWhiteSpace(notificationMessageJson))
             {
                 Navigator.NavigateToRegistrationJson(notificationMessageJson);
+                notificationMessageJson = null;
             }
 
             // The data source is rebuilt on every appearance, so the list reflects the view
