@@ -131,6 +131,11 @@ namespace Android
 			set => dataDirectory = value;
 		}
 
+		/// <summary>
+		/// The app's files folder (Android's getFilesDir), in its data folder.
+		/// </summary>
+		public static string FilesDirectory => Path.Combine(DataDirectory, "files");
+
 		private static void ReadManifest()
 		{
 			if (packageName != null && appLabel != null)

@@ -143,12 +143,13 @@ namespace BrameTix.Server
 				("report", $"{site}/Report.mvc/PrintReport/Summary", "Summary (PDF)")
 			};
 			lock (server.Sync)
+			{
 				links.AddRange(server.Data.Attachments.Where(a => a.BranchId == branch.BranchId)
 					.Select(a => ($"attachment-{a.FileAttachmentId}", $"{site}/FileAttachment.mvc/Download/{a.FileAttachmentId}", a.Filename)));
-			lock (server.Sync)
 				links.AddRange(server.Data.Bookings
 					.Where(b => b.BranchId == branch.BranchId && string.Equals(b.Page, ctx.Request.Path.Value, StringComparison.OrdinalIgnoreCase))
 					.Select(b => ($"calendar-{b.BookingId}", "cmcalendar://add/?" + Convert.ToBase64String(JsonSerializer.SerializeToUtf8Bytes(new { b.Name, b.StartDate, b.EndDate })), "Add to calendar: " + b.Name)));
+			}
 			links.Add(("share", $"cmshare://?title={Uri.EscapeDataString(branch.Name)}&url={Uri.EscapeDataString(shareUrl)}&text={Uri.EscapeDataString("Join me at " + branch.Name)}", "Share"));
 			links.Add(("qrcode", $"{site}/cmqrcode", "My card"));
 			links.Add(("goback", $"{site}/cmgoback/", "Back"));

@@ -254,7 +254,7 @@ namespace Xamarin.Forms
 	/// </summary>
 	internal class AppStorage : IIsolatedStorageFile
 	{
-		private static string Root => Directory.CreateDirectory(Path.Combine(Phone.DataDirectory, "files")).FullName;
+		private static string Root => Directory.CreateDirectory(Phone.FilesDirectory).FullName;
 
 		private static string Full(string path) => Path.Combine(Root, path);
 

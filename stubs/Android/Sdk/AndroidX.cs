@@ -71,7 +71,7 @@ namespace AndroidX.Core.Content
 			var found = new List<(string, string)>();
 			foreach (var element in XDocument.Load(file).Root.Elements())
 			{
-				var folder = element.Name.LocalName == "files-path" ? System.IO.Path.Combine(Android.Phone.DataDirectory, "files")
+				var folder = element.Name.LocalName == "files-path" ? Android.Phone.FilesDirectory
 					: element.Name.LocalName == "cache-path" ? System.IO.Path.GetTempPath()
 					: null;
 				if (folder != null)
