@@ -144,6 +144,25 @@ namespace BrameTix.Tests
             }
         }
 
+        [Fact]
+        public void ToggleButtonSwapsItsOwnColoursWhenToggled()
+        {
+            var (plain, flash) = Host.OnMain(() =>
+            {
+                // Without colours of its own: toggled shows white on black.
+                var plainButton = new ToggleButton { BindingContext = new object(), IsToggled = true };
+                // A new binding context while toggled keeps the button's own pair.
+                var flashButton = new ToggleButton { TextColor = Color.White, BackgroundColor = Color.Black.MultiplyAlpha(0.3), BindingContext = new object() };
+                flashButton.IsToggled = true;
+                flashButton.BindingContext = new object();
+                flashButton.IsToggled = false;
+                return ((plainButton.TextColor, plainButton.BackgroundColor), (flashButton.TextColor, flashButton.BackgroundColor));
+            });
+
+            Assert.Equal((Color.White, Color.Black), plain);
+            Assert.Equal((Color.White, Color.Black.MultiplyAlpha(0.3)), flash);
+        }
+
         [Theory]
         [InlineData("+44", "7911123456", true)]
         [InlineData("+44", "12345", false)]

@@ -89,6 +89,8 @@ namespace BrameTix.Tests
         [InlineData("terms", "Chrome")]
         [InlineData("website", "Chrome")]
         [InlineData("goback", null)]
+        [InlineData("https://www.riverside.example/about#team", "Chrome")]
+        [InlineData("https://www.riverside.example/?from=appsite.example", "Chrome")]
         public void BrowserPageLinkRules(string link, string app)
         {
             PhoneApp.Launch();
@@ -246,6 +248,13 @@ namespace BrameTix.Tests
             Tap(web, Site + "/FileAttachment.mvc/Download/2");
             Assert.Equal("Error downloading document.", LastAlert);
             Assert.Same(home, Screen.Page);
+
+            // Once the session has ended, the site's sign-in page is not taken for the report.
+            PhoneApp.Server.Sessions.TryRemove(Settings.SessionId, out _);
+            var shown = Device.Screen.Count;
+            Tap(web, report);
+            Assert.Contains(Device.Screen.Skip(shown), s => s.StartsWith("Alert: Error downloading document."));
+            Assert.Empty(Device.StartedIntents);
         }
 
         [Fact]

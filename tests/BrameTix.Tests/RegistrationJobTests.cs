@@ -4,11 +4,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Android;
 using BrameTix.Mobile;
 using BrameTix.Mobile.Helpers;
 using BrameTix.Mobile.Models;
 using BrameTix.Mobile.Security;
+using BrameTix.Mobile.Utility;
 using BrameTix.Mobile.Views.Registration;
 using BrameTix.Mobile.Views.Security;
 using Syncfusion.ListView.XForms;
@@ -69,6 +71,7 @@ namespace BrameTix.Tests
             var page = Assert.IsType<AddClubPage>(Screen.Page);
             var picker = PhoneApp.Find<Picker>(page, "countryPicker");
             Assert.Equal(new[] { "+44", "+61", "+27" }, Host.OnMain(() => picker.ItemsSource.Cast<string>().Take(3).ToList()));
+            Assert.Contains("+31", Host.OnMain(() => picker.ItemsSource.Cast<string>().ToList()));
             PhoneApp.Do(() => picker.SelectedItem = "+44");
 
             Assert.False(Type(page, "numberEntry", "79111"));
@@ -164,6 +167,15 @@ namespace BrameTix.Tests
 
             Assert.Same(login, Screen.Page);
             Assert.Equal("Morgan Manager", Assert.Single(Settings.RegistrationList).Name);
+
+            // Leaving the scanner with the back button ends the scan with nothing scanned.
+            Task<string> scanning = null;
+            Phone.Post(() => scanning = new ScanQr(login).Scan());
+            WaitFor(() => Screen.Page as ZXingScannerPage);
+            PhoneApp.Back();
+            Assert.True(scanning.Wait(5000));
+            Assert.Null(scanning.Result);
+            Assert.Same(login, Screen.Page);
         }
 
         [Theory]

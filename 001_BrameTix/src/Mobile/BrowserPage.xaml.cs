@@ -169,8 +169,8 @@ namespace BrameTix.Mobile
 
             return uri == "about:blank" ||
                     uri == "#" ||
-                    uri.EndsWith ("#") ||
-                    uri.Contains ("#");
+                    ((uri.EndsWith ("#") ||
+                    uri.Contains ("#")) && CheckUriForSiteUrl (uri));
         }
 
         private bool CheckUriForSiteUrl (string uri)
@@ -185,7 +185,8 @@ namespace BrameTix.Mobile
             siteUri = siteUri.Substring (siteUri.IndexOf ("://"));
             var uriSubstring = uri.Substring (uri.IndexOf ("://"));
 
-            var valueToReturn = uriSubstring.StartsWith (siteUri) || uriSubstring.Contains ("appsite.example");
+            var valueToReturn = (uriSubstring.StartsWith (siteUri) && (uriSubstring.Length == siteUri.Length || siteUri.EndsWith ("/") || "/?#".IndexOf (uriSubstring[siteUri.Length]) >= 0))
+                || (Uri.TryCreate (uri, UriKind.Absolute, out var parsedUri) && (parsedUri.Host == "appsite.example" || parsedUri.Host.EndsWith (".appsite.example")));
             return valueToReturn;
         }
     }

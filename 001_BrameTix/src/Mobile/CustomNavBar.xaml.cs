@@ -36,15 +36,15 @@ namespace BrameTix.Mobile
             set => SetValue( TitleProperty, value );
         }
 
-        public string ShowSearch
+        public bool ShowSearch
         {
-            get => (string)GetValue( ShowSearchProperty );
+            get => (bool)GetValue( ShowSearchProperty );
             set => SetValue( ShowSearchProperty, value );
         }
 
-        public string ShowHamburger
+        public bool ShowHamburger
         {
-            get => (string)GetValue( ShowHamburgerProperty );
+            get => (bool)GetValue( ShowHamburgerProperty );
             set => SetValue( ShowHamburgerProperty, value );
         }
 

@@ -201,12 +201,15 @@ namespace BrameTix.Mobile {
                 dialog = UserDialogs.Instance.Progress("Downloading");
                 int receivedBytes = 0;
                 int totalBytes = 0;
-                HttpClient client = new HttpClient(new HttpClientHandler());
+                using HttpClient client = new HttpClient(new HttpClientHandler());
                 var isPdf = false;
                 // The download URL is built the same way as the home URL, including the session
                 // and user, so the request carries the member's session.
                 string url = Repository.GetSiteHomeUrl(Settings.SessionId, Settings.UserId, urlToDownload);
                 using (var response = await client.GetAsync(url)) {
+                    // An error status, such as the sign-in page of an ended session, is a failed
+                    // download and not a document.
+                    response.EnsureSuccessStatusCode();
                     using (var stream = await response.Content.ReadAsStreamAsync()) {
                         // A PDF is detected from the response's Content-Type. Anything else is
                         // handed to the native service instead of the in-app viewer.

@@ -32,15 +32,19 @@ namespace BrameTix.Mobile.Controls
 		}
 
 		/// <summary>
-		/// The colours set at this point become the untoggled pair. Bind does nothing until this
-		/// has run once.
+		/// The colours set at this point become the untoggled pair; an unset colour keeps its
+		/// default, and while toggled the pair is kept, as the colours shown are swapped. Bind does
+		/// nothing until this has run once.
 		/// </summary>
 		protected override void OnBindingContextChanged()
 		{
 			base.OnBindingContextChanged();
 
-			_bgColour = BackgroundColor;
-			_textColor = TextColor;
+			if (!_initialised || !IsToggled)
+			{
+				_bgColour = BackgroundColor == Color.Default ? _bgColour : BackgroundColor;
+				_textColor = TextColor == Color.Default ? _textColor : TextColor;
+			}
 
 			_initialised = true;
 			Bind();

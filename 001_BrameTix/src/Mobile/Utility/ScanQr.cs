@@ -7,6 +7,7 @@ namespace BrameTix.Mobile.Utility
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
     using Autofac;
@@ -42,8 +43,9 @@ namespace BrameTix.Mobile.Utility
                     }
                 };
 
-                // A scan result or the cancel button cancels this source. That ends the autofocus
-                // loop, after which the page is popped.
+                // A scan result, the cancel button or leaving the page by the back button cancels
+                // this source. That ends the autofocus loop, after which the page is popped if it is
+                // still shown.
                 var cts = new CancellationTokenSource();
                 ZXing.Result result = null;
 
@@ -59,6 +61,10 @@ namespace BrameTix.Mobile.Utility
                     // Stored before cancelling, so the result is set by the time the loop exits.
                     result = scanResult;
                     cts.Cancel();
+                };
+                scannerPage.Disappearing += (sender, args) =>
+                {
+                    if (!_page.Navigation.NavigationStack.Contains(scannerPage)) cts.Cancel();
                 };
 
                 var cancelButton = new Button
@@ -137,7 +143,8 @@ namespace BrameTix.Mobile.Utility
                 // action.
                 await Task.Run(AutoFocus);
 
-                await _page.Navigation.PopAsync();
+                if (_page.Navigation.NavigationStack.Contains(scannerPage))
+                    await _page.Navigation.PopAsync();
 
                 return result?.Text;
             }

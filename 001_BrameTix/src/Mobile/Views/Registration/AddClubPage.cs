@@ -32,7 +32,7 @@ namespace BrameTix.Mobile.Views.Registration
             InitializeComponent();
 
             phoneNumberUtil = PhoneNumberUtil.GetInstance();
-            var codes = phoneNumberUtil.GetSupportedGlobalNetworkCallingCodes().Select(c => $"+{c}")
+            var codes = phoneNumberUtil.GetSupportedCallingCodes().Select(c => $"+{c}")
                 .OrderBy(c => c).ToList();
             codes.Remove("+44");
             codes.Remove("+61");
@@ -76,11 +76,12 @@ namespace BrameTix.Mobile.Views.Registration
         
         private async void ZXingScannerView_OnOnScanResult(Result r)
         {
-            if (r != null && !string.IsNullOrWhiteSpace(r.Text))
+            // Results arrive on the scanner's thread, several in quick succession: only the one that
+            // takes the scanner registers.
+            if (r != null && !string.IsNullOrWhiteSpace(r.Text) && System.Threading.Interlocked.Exchange(ref scanner, null) is ZXing.Net.Mobile.Forms.ZXingScannerView current)
             {
-                scanner.IsScanning = false;
-                scanner.OnScanResult -= ZXingScannerView_OnOnScanResult;
-                scanner = null;
+                current.IsScanning = false;
+                current.OnScanResult -= ZXingScannerView_OnOnScanResult;
                 Device.BeginInvokeOnMainThread(() => { RegisterQrCode(r.Text); });
             }
         }
@@ -106,8 +107,9 @@ namespace BrameTix.Mobile.Views.Registration
                     await UIHelper.LoadBranchCustomizationAsync(int.Parse(numberEntry.Text.Substring(specialCode.Length + 1)));
                     Navigator.Pop();
                 }
-                catch
+                catch (Exception ex)
                 {
+                    await UIHelper.ShowAlert(ex.Message, "Failed to load club.");
                 }
             }
             else if (await Navigator.RegisterPhoneNumber((string)countryPicker.SelectedItem, numberEntry.Text))
