@@ -43,7 +43,7 @@ namespace UXDivers.Artina.Shared
 			return (Color)bo.GetValue (PlaceholderColorProperty);
 		}
 
-		public static void SetPlaceholderColor (BindableObject bo, Command value)
+		public static void SetPlaceholderColor (BindableObject bo, Color value)
 		{
 			bo.SetValue (PlaceholderColorProperty, value);
 		}
@@ -80,7 +80,7 @@ namespace UXDivers.Artina.Shared
             return (BorderStyle)bo.GetValue(BorderStyleProperty);
         }
 
-        public static void SetBorderStyle(BindableObject bo, Command value)
+        public static void SetBorderStyle(BindableObject bo, BorderStyle value)
         {
             bo.SetValue(BorderStyleProperty, value);
         }
@@ -119,7 +119,7 @@ namespace UXDivers.Artina.Shared
             return (float)bo.GetValue(BorderWidthProperty);
         }
 
-        public static void SetBorderWidth(BindableObject bo, Command value)
+        public static void SetBorderWidth(BindableObject bo, float value)
         {
             bo.SetValue(BorderWidthProperty, value);
         }
@@ -155,7 +155,7 @@ namespace UXDivers.Artina.Shared
             return (float)bo.GetValue(BorderCornerRadiusProperty);
         }
 
-        public static void SetBorderCornerRadius(BindableObject bo, Command value)
+        public static void SetBorderCornerRadius(BindableObject bo, float value)
         {
             bo.SetValue(BorderCornerRadiusProperty, value);
         }
@@ -189,7 +189,7 @@ namespace UXDivers.Artina.Shared
             return (Color)bo.GetValue(BorderColorProperty);
         }
 
-        public static void SetBorderColor(BindableObject bo, Command value)
+        public static void SetBorderColor(BindableObject bo, Color value)
         {
             bo.SetValue(BorderColorProperty, value);
         }
