@@ -86,8 +86,8 @@ namespace BrameTix.Mobile.Droid
             // before App is created.
             Bootstrapper.Run(typeof(App).Assembly);
 
-            ToolbarResource = 2131493043;
-            TabLayoutResource = 2131493040;
+            ToolbarResource = Resource.Layout.Toolbar;
+            TabLayoutResource = Resource.Layout.Tabbar;
 
             UserDialogs.Init(this);
             CrossCurrentActivity.Current.Init(this, bundle);

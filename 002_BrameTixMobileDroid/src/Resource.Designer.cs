@@ -99,6 +99,25 @@ namespace BrameTix.Mobile.Droid
 			{
 			}
 		}
+		
+		public partial class Layout
+		{
+
+			// aapt resource value: 0x7f0b00b0
+			public const int Tabbar = 2131493040;
+
+			// aapt resource value: 0x7f0b00b3
+			public const int Toolbar = 2131493043;
+			
+			static Layout()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout()
+			{
+			}
+		}
 	}
 }
 

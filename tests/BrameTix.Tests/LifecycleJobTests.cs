@@ -73,18 +73,23 @@ namespace BrameTix.Tests
         {
             PhoneApp.Launch();
             var jane = AddMember(1);
-            Device.ReceivePush(new RemoteMessage("club", new Dictionary<string, string>
+            // An earlier message, still in the shade: each notification opens its own message.
+            foreach (var (key, target, id) in new[] { (jane.Key, "/Member.mvc/List", 6), (knownKey ? jane.Key : "PRD|unknown", "/Booking.mvc/Timetable", 7) })
             {
-                ["cm_data"] = JsonConvert.SerializeObject(new Notification
+                Device.ReceivePush(new RemoteMessage("club", new Dictionary<string, string>
                 {
-                    RegistrationKey = knownKey ? jane.Key : "PRD|unknown",
-                    TargetUrl = "/Booking.mvc/Timetable",
-                    Subject = "Class booked",
-                    Message = "See you on Monday",
-                    MessageId = 7
-                })
-            }));
-            var shown = Assert.Single(Device.Notifications);
+                    ["cm_data"] = JsonConvert.SerializeObject(new Notification
+                    {
+                        RegistrationKey = key,
+                        TargetUrl = target,
+                        Subject = "Class booked",
+                        Message = "See you on Monday",
+                        MessageId = id
+                    })
+                }));
+            }
+            Assert.Equal(2, Device.Notifications.Count);
+            var shown = Device.Notifications.Last();
             Assert.Equal("Class booked", shown.Notification.Title);
             if (!appRunning)
             {

@@ -154,6 +154,12 @@ namespace BrameTix.Tests
             Assert.Null(viewed.Error);
             Assert.StartsWith("Riverside timetable\n", Encoding.UTF8.GetString(viewed.Content));
             Assert.Same(home, Screen.Page);
+
+            // A file without an extension is offered to the viewer as any type.
+            var notes = System.IO.Path.Combine(Phone.FilesDirectory, "notes");
+            System.IO.File.WriteAllText(notes, "Bring a towel");
+            PhoneApp.Do(() => DependencyService.Resolve<BrameTix.Mobile.Interfaces.INativeService>().OpenDocument(notes, null));
+            Assert.Equal(("*/*", "Bring a towel"), (Device.StartedIntents.Last().Intent.Type, Encoding.UTF8.GetString(Device.StartedIntents.Last().Content)));
         }
 
         [Theory]

@@ -44,8 +44,9 @@ namespace BrameTix.Mobile.Droid.Notifications
             mainActivityIntent.PutExtras(b);
 
             // From API 31 a PendingIntent must state its mutability, so Immutable is added there.
-            // The request code is always 0.
-            var pendingMainActivityIntent = PendingIntent.GetActivity(context, 0, mainActivityIntent,
+            // The message id is the request code, so each message's notification keeps its own
+            // extras instead of getting back an earlier one's intent.
+            var pendingMainActivityIntent = PendingIntent.GetActivity(context, notification.MessageId, mainActivityIntent,
                  Build.VERSION.SdkInt >= BuildVersionCodes.S
                     ? PendingIntentFlags.Immutable | PendingIntentFlags.OneShot
                     : PendingIntentFlags.OneShot);

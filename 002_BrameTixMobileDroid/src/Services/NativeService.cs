@@ -37,7 +37,7 @@ namespace BrameTix.Mobile.Droid.Services
                 .Build();
 
             var intent = new Intent(Intent.ActionView);
-            intent.SetDataAndType(pathUri, MimeTypeMap.Singleton.GetMimeTypeFromExtension(file.Extension.Substring(1)) ?? "*/*");
+            intent.SetDataAndType(pathUri, MimeTypeMap.Singleton.GetMimeTypeFromExtension(file.Extension.TrimStart('.')) ?? "*/*");
             intent.SetFlags(ActivityFlags.GrantReadUriPermission | ActivityFlags.NewTask | ActivityFlags.NewDocument);
             // Read access is granted to every app that can handle the intent, so whichever one the
             // user picks can open the URI.

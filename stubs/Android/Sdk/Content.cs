@@ -125,6 +125,13 @@ namespace Android.Content
 
 		public string GetStringExtra(string name) => Extras?.GetString(name);
 
+		/// <summary>
+		/// Android's filterEquals: the same action, data, type, component and categories.
+		/// </summary>
+		internal bool FilterEquals(Intent other) =>
+			Action == other.Action && Equals(Data?.ToString(), other.Data?.ToString()) && Type == other.Type &&
+			Component == other.Component && new HashSet<string>(Categories).SetEquals(other.Categories);
+
 		public Intent AddFlags(ActivityFlags flags)
 		{
 			Flags |= flags;

@@ -164,6 +164,7 @@ namespace Android
 			PermissionsAsked.Clear();
 			NotificationChannels.Clear();
 			Notifications.Clear();
+			PendingIntent.Forget();
 			WebViews.Clear();
 			lock (Screen)
 			{

@@ -2,6 +2,8 @@
 // (Android.Device.Notifications), channels, Notification.Builder, and PendingIntent (an intent the
 // shade sends on the app's behalf when the notification is tapped).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.OS;
 
@@ -137,18 +139,23 @@ namespace Android.App
 
 	public class PendingIntent
 	{
+		private static readonly List<PendingIntent> live = new List<PendingIntent>();
 		private readonly Intent intent;
 		private readonly PendingIntentFlags flags;
+		private readonly int requestCode;
 		private bool canceled;
 
-		private PendingIntent(Intent intent, PendingIntentFlags flags)
+		private PendingIntent(Intent intent, PendingIntentFlags flags, int requestCode)
 		{
 			this.intent = new Intent(intent);
 			this.flags = flags;
+			this.requestCode = requestCode;
 		}
 
 		/// <summary>
-		/// From Android 12 the intent must be declared Mutable or Immutable.
+		/// From Android 12 the intent must be declared Mutable or Immutable. Like Android, asking
+		/// again with the same request code and an equal intent (action, data, type, component and
+		/// categories; extras do not count) gives back the live one, with its first extras.
 		/// </summary>
 		public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
 		{
@@ -157,7 +164,25 @@ namespace Android.App
 				throw new ArgumentException("Targeting S+ requires that one of FLAG_IMMUTABLE or FLAG_MUTABLE be specified when creating a PendingIntent.");
 			}
 
-			return new PendingIntent(intent, flags);
+			lock (live)
+			{
+				live.RemoveAll(p => p.canceled);
+				var pending = live.FirstOrDefault(p => p.requestCode == requestCode && p.intent.FilterEquals(intent));
+				if (pending == null)
+				{
+					live.Add(pending = new PendingIntent(intent, flags, requestCode));
+				}
+
+				return pending;
+			}
+		}
+
+		internal static void Forget()
+		{
+			lock (live)
+			{
+				live.Clear();
+			}
 		}
 
 		/// <summary>
