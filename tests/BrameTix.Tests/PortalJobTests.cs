@@ -159,7 +159,8 @@ namespace BrameTix.Tests
             var notes = System.IO.Path.Combine(Phone.FilesDirectory, "notes");
             System.IO.File.WriteAllText(notes, "Bring a towel");
             PhoneApp.Do(() => DependencyService.Resolve<BrameTix.Mobile.Interfaces.INativeService>().OpenDocument(notes, null));
-            Assert.Equal(("*/*", "Bring a towel"), (Device.StartedIntents.Last().Intent.Type, Encoding.UTF8.GetString(Device.StartedIntents.Last().Content)));
+            var opened = Device.StartedIntents.Last();
+            Assert.Equal(("*/*", "Bring a towel"), (opened.Intent.Type, Encoding.UTF8.GetString(opened.Content)));
         }
 
         [Theory]

@@ -70,8 +70,9 @@ namespace BrameTix.Tests
             Assert.Contains(CameraPermission, Device.PermissionsAsked);
             var page = Assert.IsType<AddClubPage>(Screen.Page);
             var picker = PhoneApp.Find<Picker>(page, "countryPicker");
-            Assert.Equal(new[] { "+44", "+61", "+27" }, Host.OnMain(() => picker.ItemsSource.Cast<string>().Take(3).ToList()));
-            Assert.Contains("+31", Host.OnMain(() => picker.ItemsSource.Cast<string>().ToList()));
+            var codes = Host.OnMain(() => picker.ItemsSource.Cast<string>().ToList());
+            Assert.Equal(new[] { "+44", "+61", "+27" }, codes.Take(3));
+            Assert.Contains("+31", codes);
             PhoneApp.Do(() => picker.SelectedItem = "+44");
 
             Assert.False(Type(page, "numberEntry", "79111"));
