@@ -178,7 +178,7 @@ namespace BrameTix.Mobile.Helpers
         /// A cached BranchAppInfo is applied without a request. A missing branch id gives the
         /// callback null. If the request fails, the callback is never invoked.
         /// </summary>
-        public static async Task LoadBranchCusomtizationAsync(BaseContentPage contentPage, Action<BranchAppInfo> callback)
+        public static async Task LoadBranchCustomizationAsync(BaseContentPage contentPage, Action<BranchAppInfo> callback)
         {
             if (GlobalSettings.BranchAppInfo != null)
             {

@@ -229,10 +229,10 @@ namespace BrameTix.Mobile.Models
         {
             try
             {
-                var userRepository = Bootstrapper.Container.Resolve<MemberRepository>();
+                var memberRepository = Bootstrapper.Container.Resolve<MemberRepository>();
                 var messageRepository = Bootstrapper.Container.Resolve<MessageRepository>();
                 var userContext = Bootstrapper.Container.Resolve<UserContext>();
-                var result = await UIHelper.Execute("Loading Member", () => userRepository.GetMember(new MemberRepository.GetMemberRequest
+                var result = await UIHelper.Execute("Loading Member", () => memberRepository.GetMember(new MemberRepository.GetMemberRequest
                 {
                     MemberId = memberId
                 }));

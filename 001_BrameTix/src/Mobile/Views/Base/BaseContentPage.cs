@@ -67,7 +67,7 @@ namespace BrameTix.Mobile.Views.Base
             try
             {
                 this.OnBranchInfoLoading();
-                UIHelper.LoadBranchCusomtizationAsync(this, this.OnBranchInfoLoaded);
+                UIHelper.LoadBranchCustomizationAsync(this, this.OnBranchInfoLoaded);
             }
             catch (Exception)
             { }
