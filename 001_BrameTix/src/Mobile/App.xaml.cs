@@ -38,12 +38,7 @@ namespace BrameTix.Mobile
 
             // Every ServiceStack JsonHttpClient created after this gets its own new handler from
             // this factory.
-            ServiceStack.JsonHttpClient.GlobalHttpMessageHandlerFactory = () =>
-            {
-                HttpClientHandler handler = new HttpClientHandler();
-
-                return handler;
-            };
+            ServiceStack.JsonHttpClient.GlobalHttpMessageHandlerFactory = () => new HttpClientHandler();
 
             logger.Information("Starting User App.");
             InitializeComponent();
@@ -74,9 +69,9 @@ namespace BrameTix.Mobile
             base.OnResume();
 
             // Only a BaseContentPage root reloads branch info on resume.
-            if (MainPage is NavigationPage && ((NavigationPage) MainPage).RootPage is BaseContentPage)
+            if (MainPage is NavigationPage navigationPage && navigationPage.RootPage is BaseContentPage rootPage)
             {
-                ((BaseContentPage) ((NavigationPage) MainPage).RootPage).LoadBranchInfo();
+                rootPage.LoadBranchInfo();
             }
         }
 

@@ -1,4 +1,3 @@
-using BrameTix.Interfaces.Models.App;
 using BrameTix.Mobile.Controls;
 using BrameTix.Mobile.Controls.Events.Inbound;
 using BrameTix.Mobile.Helpers;
@@ -67,7 +66,7 @@ namespace BrameTix.Mobile
                     {
                         await UIHelper.Execute ("Registering", async () =>
                         {
-                            Registration registration = await Navigator.Register (memberId);
+                            await Navigator.Register (memberId);
                             GoBack (true);
                         });
                     });
@@ -185,9 +184,8 @@ namespace BrameTix.Mobile
             siteUri = siteUri.Substring (siteUri.IndexOf ("://"));
             var uriSubstring = uri.Substring (uri.IndexOf ("://"));
 
-            var valueToReturn = (uriSubstring.StartsWith (siteUri) && (uriSubstring.Length == siteUri.Length || siteUri.EndsWith ("/") || "/?#".IndexOf (uriSubstring[siteUri.Length]) >= 0))
+            return (uriSubstring.StartsWith (siteUri) && (uriSubstring.Length == siteUri.Length || siteUri.EndsWith ("/") || "/?#".IndexOf (uriSubstring[siteUri.Length]) >= 0))
                 || (Uri.TryCreate (uri, UriKind.Absolute, out var parsedUri) && (parsedUri.Host == "appsite.example" || parsedUri.Host.EndsWith (".appsite.example")));
-            return valueToReturn;
         }
     }
 }

@@ -36,8 +36,8 @@ namespace BrameTix.Mobile {
         /// </summary>
         public HomePage(string targetUrl = null) {
             this.InitializeComponent();
-            userContext = BrameTix.Mobile.Helpers.Bootstrapper.Container.Resolve<UserContext>();
-            navigator = BrameTix.Mobile.Helpers.Bootstrapper.Container.Resolve<Navigator>();
+            userContext = Bootstrapper.Container.Resolve<UserContext>();
+            navigator = Bootstrapper.Container.Resolve<Navigator>();
             // The custom nav bar is shown only to users.
             BgStack.IsVisible = this.userContext.IsUser;
             NavigationPage.SetHasNavigationBar(this, false);
@@ -93,7 +93,6 @@ namespace BrameTix.Mobile {
                 return eventobj;
             }
             if (uri.EndsWith("cmqrcode")) {
-                UserContext userContext = Bootstrapper.Container.Resolve<UserContext>();
                 this.Navigator.ShowPopup(new ShowQrCodePage(userContext.Member?.FullName, userContext.Member?.CardNumber));
                 eventobj.Cancel = true;
                 return eventobj;                
@@ -119,31 +118,18 @@ namespace BrameTix.Mobile {
             // Off-site links are opened in the system browser and cancelled here. If opening
             // fails, the error is logged and the navigation is still cancelled.
             if (!this.CheckUriForSiteUrl(uri)) {
-                var message = "Navigating to external {Url} siteUrl is " + siteUrl;
-                var args = new object[] {
-                    eventobj?.Uri,
-                    siteUrl
-                };
-                LazyAnotarLogger.Value.ForContext("MethodName", "NavigationRequestedDelegate WebView_OnNavigationStarted(NavigationRequestedDelegate)").ForContext("LineNumber", 132).Information(message, args);
+                LazyAnotarLogger.Value.ForContext("MethodName", "NavigationRequestedDelegate WebView_OnNavigationStarted(NavigationRequestedDelegate)").ForContext("LineNumber", 132).Information("Navigating to external {Url} siteUrl is " + siteUrl, eventobj?.Uri, siteUrl);
 
                 try {
                     UIHelper.OpenBrowser(new System.Uri(eventobj?.Uri));
                 }
                 catch (System.Exception exception) {
-                    LazyAnotarLogger.Value.ForContext("MethodName", "NavigationRequestedDelegate WebView_OnNavigationStarted(NavigationRequestedDelegate)").ForContext("LineNumber", 139).Error(exception, "Failed to navigate to external {Url}", new object[] {
-                        eventobj?.Uri
-                    });
+                    LazyAnotarLogger.Value.ForContext("MethodName", "NavigationRequestedDelegate WebView_OnNavigationStarted(NavigationRequestedDelegate)").ForContext("LineNumber", 139).Error(exception, "Failed to navigate to external {Url}", eventobj?.Uri);
                 }
                 eventobj.Cancel = true;
                 return eventobj;
             }
-            {
-                var message = "Navigating to {Url}";
-                var args = new object[] {
-                    eventobj?.Uri
-                };
-                LazyAnotarLogger.Value.ForContext("MethodName", "NavigationRequestedDelegate WebView_OnNavigationStarted(NavigationRequestedDelegate)").ForContext("LineNumber", 145).Information(message, args);
-            }
+            LazyAnotarLogger.Value.ForContext("MethodName", "NavigationRequestedDelegate WebView_OnNavigationStarted(NavigationRequestedDelegate)").ForContext("LineNumber", 145).Information("Navigating to {Url}", eventobj?.Uri);
             // The web view is already loading this URL, so only the current URL and the history
             // are updated. Setting Browser.Uri here would start the load again.
             this.SetUrl(eventobj?.Uri, storeHistory: true, navigate: false);
@@ -251,7 +237,7 @@ namespace BrameTix.Mobile {
                 };
             }
             catch (System.Exception ex) {
-                await BrameTix.Mobile.Helpers.UIHelper.ShowAlert(ex.Message, "Error downloading document.");
+                await UIHelper.ShowAlert(ex.Message, "Error downloading document.");
                 dialog?.Hide();
             }
             finally {

@@ -250,8 +250,7 @@ namespace BrameTix.Mobile.Helpers
 
         public static async Task<ExecuteResult<TResult>> Execute<TResult>(Func<Task<TResult>> action)
         {
-            var result = await Execute<TResult>(null, action);
-            return result;
+            return await Execute<TResult>(null, action);
         }
 
         public static async Task<ExecuteResult<TResult>> Execute<TResult>(string message, Func<Task<TResult>> action)

@@ -172,7 +172,7 @@ namespace BrameTix.Mobile.Models
                             navigateToHome = true;
                         }
                     }
-                    else if (result.Exception is WebServiceException && ((WebServiceException)result.Exception).GetFieldErrors() != null)
+                    else if (result.Exception is WebServiceException webServiceException && webServiceException.GetFieldErrors() != null)
                     {
                         //validation failure
                     }

@@ -52,11 +52,9 @@ namespace BrameTix.Mobile.Repositories
         {
             // A new HttpClient per repository with a 10-second timeout; long uploads or slow
             // responses fail after that.
-            HttpClient httpClient = new HttpClient() {Timeout = TimeSpan.FromSeconds(10)};
-
             var client = new JsonHttpClient(GlobalSettings.GetApiUrl(GlobalSettings.CurrentEnvironment))
             {
-                HttpClient = httpClient
+                HttpClient = new HttpClient() {Timeout = TimeSpan.FromSeconds(10)}
             };
 
             client.Version = 1;

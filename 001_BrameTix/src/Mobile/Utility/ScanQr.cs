@@ -69,7 +69,7 @@ namespace BrameTix.Mobile.Utility
 
                 var cancelButton = new Button
                 {
-                    FontFamily = (string)(OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
+                    FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Text = '\uF410'.ToString(),
                     FontSize = 36,
                     WidthRequest = 75,
@@ -89,7 +89,7 @@ namespace BrameTix.Mobile.Utility
 
                 var flashButton = new ToggleButton
                 {
-                    FontFamily = (string)(OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
+                    FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Text = '\uF0EB'.ToString(),
                     FontSize = 36,
                     WidthRequest = 75,

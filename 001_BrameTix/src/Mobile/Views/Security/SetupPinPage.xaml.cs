@@ -59,7 +59,7 @@ namespace BrameTix.Mobile.Views.Security
             {
                 if(IsAnimationEnabled)
                 {
-                    var translateLength = (uint)400;
+                    uint translateLength = 400;
                     
                     // ConfirmPinEntry starts 200 ms after PinEntry so the two slide in staggered;
                     // the button grows only after both finish.
