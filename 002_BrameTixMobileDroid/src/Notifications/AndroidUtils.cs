@@ -12,7 +12,7 @@ namespace BrameTix.Mobile.Droid.Notifications
         {
             // Notification channels exist only from API 26, and on older versions nothing is
             // created.
-            if ((int)Build.VERSION.SdkInt < 26)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.O)
                 return;
 
             var notificationManager = context.GetSystemService(Context.NotificationService) as NotificationManager;

@@ -41,10 +41,10 @@ namespace BrameTix.Mobile.Droid.Services
             intent.SetFlags(ActivityFlags.GrantReadUriPermission | ActivityFlags.NewTask | ActivityFlags.NewDocument);
             // Read access is granted to every app that can handle the intent, so whichever one the
             // user picks can open the URI.
-            var services = context.PackageManager.QueryIntentActivities(intent, PackageInfoFlags.MatchDefaultOnly);
-            foreach (var service in services)
+            var activities = context.PackageManager.QueryIntentActivities(intent, PackageInfoFlags.MatchDefaultOnly);
+            foreach (var activity in activities)
             {
-                var packageName = service.ActivityInfo.PackageName;
+                var packageName = activity.ActivityInfo.PackageName;
                 context.GrantUriPermission(packageName, pathUri, ActivityFlags.GrantReadUriPermission);
             }
 
